@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class BottleParticles : MonoBehaviour {
+	ParticleSystem ps;
+	bool r1;
+
+	void Start () {
+		ps = GetComponent<ParticleSystem> ();
+		ps.Play ();
+	}
+	void Update () {
+		bool gameOver = GameController.gameState;
+		if (gameOver) {
+			if (r1) {
+				ps.Play ();
+			}
+			r1 = false;
+		} else {
+			if (ps.isPlaying) {
+				ps.Stop (false, ParticleSystemStopBehavior.StopEmittingAndClear);
+			}
+			r1 = true;
+		}
+	}
+}
