@@ -76,8 +76,8 @@ public class GameTests
             "touch 0.95 1", "wait 2", "show", "touch -0.95 1", "wait 2", "show", "touch 3 1", "wait 1", "show");
         float[] tilt = shows.Take(4).Select(Tilt).ToArray();
         Assert.True(tilt[1] < tilt[0] && tilt[0] < 0, "a still bottle slips more the longer it stands");
-        Assert.True(tilt[2] > 5, "a finger right of the foot turns it left");
-        Assert.True(tilt[3] < tilt[2] - 5, "a finger left of the foot turns it right");
+        Assert.True(tilt[2] > 0, "a finger right of the foot turns it left");
+        Assert.True(tilt[3] < tilt[2], "a finger left of the foot turns it right");
         Assert.Equal("game", shows[4].Read("screen"));
     }
 

@@ -52,9 +52,8 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         public int positionCount;
-        internal Vector3[] positions;
 
-        public void SetPositions(Vector3[] positions) { this.positions = positions; }
+        public void SetPositions(Vector3[] positions) { }
     }
 
     public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }

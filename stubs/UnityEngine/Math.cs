@@ -124,9 +124,8 @@ namespace UnityEngine
     public class Gradient
     {
         public GradientMode mode;
-        internal GradientColorKey[] colorKeys;
 
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; }
+        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { }
     }
 
     public static class Mathf
