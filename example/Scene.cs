@@ -57,7 +57,7 @@ public static class Scene
         GiftController gift1 = gift.AddComponent<GiftController>();
         gift.AddComponent<ButtonPosition>().rightSide = true;
         gift1.giftSprite = gift.GetComponent<Image>().sprite;
-        gift1.starGift = Prefab("StarGift", true);
+        gift1.starGift = Prefab("StarGift");
         gift1.starGift.AddComponent<StarGiftController>().star = new AudioClip("Star");
         gift1.customize = customize.transform;
         gift1.highlight = highlight.AddComponent<HighlightPosition>();
@@ -159,7 +159,7 @@ public static class Scene
         panel.AddComponent<ScrollRectSnap>();
         panel.AddComponent<OnDisableScrollRect>();
 
-        gc.star = Prefab("Star", true);
+        gc.star = Prefab("Star");
         gc.star.transform.localScale = Vector3.zero;
         gc.star.AddComponent<AudioSource>();
         StarController star = gc.star.AddComponent<StarController>();
@@ -182,12 +182,11 @@ public static class Scene
         return label;
     }
 
-    // A prefab is made like a scene object and then taken out of the scene.
-    static GameObject Prefab(string name, bool sprite, string resourcesPath = null)
+    // A prefab with a sprite: made like a scene object, then taken out of the scene.
+    static GameObject Prefab(string name, string resourcesPath = null)
     {
         GameObject go = Make(name, 0, 0);
-        if (sprite)
-            go.AddComponent<SpriteRenderer>().sprite = new Sprite(name);
+        go.AddComponent<SpriteRenderer>().sprite = new Sprite(name);
         Host.MakePrefab(go, resourcesPath);
         return go;
     }
@@ -252,7 +251,7 @@ public static class Scene
             sparkles.AddComponent<BottleParticles>();
         }
         Host.MakePrefab(bottle, "Bottles/" + name);
-        Prefab(name, true, "BottlesPresent/" + name);
+        Prefab(name, "BottlesPresent/" + name);
         return bottle;
     }
 
@@ -292,7 +291,7 @@ public static class Scene
         db.dongleClip = new AudioClip("Dongle");
         db.unlockDongleClip = new AudioClip("Unlock Dongle");
 
-        db.present = Prefab("Present", false);
+        db.present = Make("Present", 0, 0);
         Rigidbody2D rb = db.present.AddComponent<Rigidbody2D>();
         db.present.AddComponent<BoxCollider2D>().offset = new Vector2(0, 0.5f);
         db.present.AddComponent<AudioSource>();
@@ -304,7 +303,7 @@ public static class Scene
         present.presentFall = new AudioClip("Present Fall");
         present.presentUnlock = new AudioClip("Present Unlock");
 
-        present.balloon = Prefab("Balloon", false);
+        present.balloon = Make("Balloon", 0, 0);
         present.balloon.AddComponent<LineRenderer>();
         Make("Balloon Head", 0, 1, present.balloon.transform).AddComponent<SpriteRenderer>();
         Make("Balloon String", 0, 0, present.balloon.transform).AddComponent<SpriteRenderer>();
