@@ -54,16 +54,16 @@ public static class Scene
         gift.AddComponent<Button>();
         gift.AddComponent<Image>().sprite = new Sprite("Gift");
         gift.AddComponent<AudioSource>().clip = new AudioClip("Gift");
-        GiftController gift1 = gift.AddComponent<GiftController>();
+        GiftController giftController = gift.AddComponent<GiftController>();
         gift.AddComponent<ButtonPosition>().rightSide = true;
-        gift1.giftSprite = gift.GetComponent<Image>().sprite;
-        gift1.starGift = Prefab("StarGift");
-        gift1.starGift.AddComponent<StarGiftController>().star = new AudioClip("Star");
-        gift1.customize = customize.transform;
-        gift1.highlight = highlight.AddComponent<HighlightPosition>();
-        gift1.giftTimer = Label("GiftTimer", 4.3f, 10.3f, "");
-        gift1.giftTimer.gameObject.AddComponent<GiftTimerScript>();
-        gift1.giftAmountText = Label("GiftAmount", 4.3f, 12.5f, "");
+        giftController.giftSprite = gift.GetComponent<Image>().sprite;
+        giftController.starGift = Prefab("StarGift");
+        giftController.starGift.AddComponent<StarGiftController>().star = new AudioClip("Star");
+        giftController.customize = customize.transform;
+        giftController.highlight = highlight.AddComponent<HighlightPosition>();
+        giftController.giftTimer = Label("GiftTimer", 4.3f, 10.3f, "");
+        giftController.giftTimer.gameObject.AddComponent<GiftTimerScript>();
+        giftController.giftAmountText = Label("GiftAmount", 4.3f, 12.5f, "");
         gc.giftObj = gift;
 
         customize.AddComponent<Button>();

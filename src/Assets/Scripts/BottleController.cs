@@ -94,7 +94,7 @@ public class BottleController : MonoBehaviour {
 		ManageAudio ();
 	}
 
-	void Pley(){
+	void PlaySound(){
 		aus.pitch = Random.Range (0.9f, 1.1f);
 		aus.Play ();
 	}
@@ -112,7 +112,7 @@ public class BottleController : MonoBehaviour {
 
 				if (runOnce3) {
 					runOnce3 = false;
-					Pley ();
+					PlaySound ();
 				}
 			}
 		}
@@ -351,7 +351,7 @@ public class BottleController : MonoBehaviour {
 
 			if (runOnce2) {
 				runOnce2 = false;
-				Pley ();
+				PlaySound ();
 			}
 		}
 	}

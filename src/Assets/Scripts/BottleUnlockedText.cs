@@ -13,13 +13,13 @@ public class BottleUnlockedText : MonoBehaviour {
         txt.text = " ";
     }
 
-    public void Jizz(string identity)
+    public void Show(string identity)
     {
-        StartCoroutine(JizzO(identity));
+        StartCoroutine(ShowThenClear(identity));
 
     }
 
-    IEnumerator JizzO(string identity)
+    IEnumerator ShowThenClear(string identity)
     {
         txt.text = identity + " unlocked!";
         yield return new WaitForSeconds(2);

@@ -28,13 +28,13 @@ public class BottleUnlocker : MonoBehaviour
             PlayerPrefs.SetString("ChosenBottle", name);
             ScrollRectSnap.MakeBottleStart(name);
             GameController.canAssign = true;
-            Invoke("mb", 0.05f);
+            Invoke("MakeBottle", 0.05f);
             CustomizeButton.BottleClicked();
         }
     }
 
     // after GameController has assigned the chosen bottle, as RandomPresent does
-    private void mb()
+    private void MakeBottle()
     {
         GameController.MakeBottle();
     }

@@ -52,7 +52,7 @@ public class HighlightPosition : MonoBehaviour
         }
     }
 
-    void Bools()
+    void AllowGiftHighlight()
     {
         GiftController.runOnce3 = true;
     }
@@ -63,6 +63,6 @@ public class HighlightPosition : MonoBehaviour
         Color cllr = sr.color;
         cllr.a = 1;
         sr.color = cllr;
-        Invoke("Bools", .5f);
+        Invoke("AllowGiftHighlight", .5f);
     }
 }

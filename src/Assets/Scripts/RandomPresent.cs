@@ -173,7 +173,7 @@ public class RandomPresent : MonoBehaviour
             unlockfetti.Stop(false, ParticleSystemStopBehavior.StopEmittingAndClear);
             confettiObj.Stop(false, ParticleSystemStopBehavior.StopEmittingAndClear);
 
-            buTxt.Jizz(identity);
+            buTxt.Show(identity);
 
             if (GameController.presentAmount <= 0 && PlayerPrefs.GetInt("Stars") < 100)
                 CustomizeButton.ExitUnlockMode();
@@ -225,7 +225,7 @@ public class RandomPresent : MonoBehaviour
             if (runOnce6)
             {
                 runOnce6 = false;
-                Invoke("mb", 0.05f);
+                Invoke("MakeBottle", 0.05f);
             }
 
             if (Input.GetMouseButtonDown(0))
@@ -260,7 +260,7 @@ public class RandomPresent : MonoBehaviour
         }
     }
 
-    private void mb()
+    private void MakeBottle()
     {
         GameController.MakeBottle();
     }

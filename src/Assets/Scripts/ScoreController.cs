@@ -115,7 +115,7 @@ public class ScoreController : MonoBehaviour
                     StartCoroutine(scorefetti.Go());
                     runOnce2 = false;
                     aus.clip = scorefettiClip;
-                    Pley();
+                    PlaySound();
                     scoreText.color = color;
                     scoreText.fontSize = 9;
                 }
@@ -175,7 +175,7 @@ public class ScoreController : MonoBehaviour
         }
     }
 
-    private void Pley()
+    private void PlaySound()
     {
         aus.pitch = UnityEngine.Random.Range(0.97f, 1.03f);
         aus.volume = 1f;
