@@ -9,8 +9,8 @@ public class BottleParticles : MonoBehaviour {
 		ps.Play ();
 	}
 	void Update () {
-		bool gameOver = GameController.gameState;
-		if (gameOver) {
+		bool gameState = GameController.gameState;
+		if (gameState) {
 			if (r1) {
 				ps.Play ();
 			}

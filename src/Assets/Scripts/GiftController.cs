@@ -218,10 +218,10 @@ public class GiftController : MonoBehaviour
             {
                 Instantiate(starGift);
             }
-            int giftAccess = PlayerPrefs.GetInt("Stars");
-            PlayerPrefs.SetInt("Stars", giftAccess + (int)giftAmount);
+            int oldStars = PlayerPrefs.GetInt("Stars");
+            PlayerPrefs.SetInt("Stars", oldStars + (int)giftAmount);
             StarButton.starAmount = StarButton.starAmount + (int)giftAmount;
-            Serializer.data["Stars"] = giftAccess + (int)giftAmount;
+            Serializer.data["Stars"] = oldStars + (int)giftAmount;
 
             Invoke("DisableGiftAmountText", 2f);
 

@@ -14,7 +14,7 @@ public class RandomPresent : MonoBehaviour
     private GraphicRaycaster raycaster;
     private BottleUnlockedText buTxt;
 
-    private List<string> myList;
+    private List<string> lockedBottles;
     private Text newBottle;
     private AudioSource aus;
 
@@ -67,7 +67,7 @@ public class RandomPresent : MonoBehaviour
         newBottle = GameController.GiveNewBottle();
         newBottle.text = " ";
 
-        myList = new List<string>();
+        lockedBottles = new List<string>();
 
         GameObject bottlesPanel = GameController.GiveBottlesPanel();
         int n = bottlesPanel.transform.childCount;
@@ -76,12 +76,12 @@ public class RandomPresent : MonoBehaviour
             string id = bottlesPanel.transform.GetChild(i).GetComponent<BottleUnlocker>().gameObject.name;
             if (!Serializer.data.ContainsKey(id) && id != "Water Bottle")
             {
-                myList.Add(id);
+                lockedBottles.Add(id);
             }
         }
 
-        if (myList.Count > 0)
-            identity = myList[Random.Range(0, myList.Count)];
+        if (lockedBottles.Count > 0)
+            identity = lockedBottles[Random.Range(0, lockedBottles.Count)];
         else
             identity = null;
 
@@ -101,18 +101,18 @@ public class RandomPresent : MonoBehaviour
         // find the bottle prefab
         thisBottle = Resources.Load<GameObject>("BottlesPresent/" + identity);
 
-        bool runChooseCoinBool = false;
+        bool allUnlocked = false;
         if (identity == null)
         {
             SpawnBalloons();
             GameController.LessPresent();
             identity = " ";
-            runChooseCoinBool = true;
+            allUnlocked = true;
 
             Destroy(gameObject);  // if nothing unlocked, dont do unlocking logic
         }
 
-        if (!runChooseCoinBool)
+        if (!allUnlocked)
         {
             // Save that it's unlocked
             try
