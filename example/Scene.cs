@@ -292,7 +292,7 @@ public static class Scene
         db.unlockDongleClip = new AudioClip("Unlock Dongle");
 
         db.present = Make("Present", 0, 0);
-        Rigidbody2D rb = db.present.AddComponent<Rigidbody2D>();
+        db.present.AddComponent<Rigidbody2D>();
         db.present.AddComponent<BoxCollider2D>().offset = new Vector2(0, 0.5f);
         db.present.AddComponent<AudioSource>();
         Make("Present Box", 0, 0.5f, db.present.transform).AddComponent<SpriteRenderer>();

@@ -119,12 +119,9 @@ public class DongleBottom : MonoBehaviour
         while (go == true)
         {
             Vector3 pos = transform.position;
-            float thisY = pos.y;
-            float thisX = pos.x;
-            float thisZ = pos.z;
-            float newY = Mathf.Lerp(thisY, thisY - 3.5f, 1.5f * Time.deltaTime);
+            float newY = Mathf.Lerp(pos.y, pos.y - 3.5f, 1.5f * Time.deltaTime);
 
-            transform.position = new Vector3(thisX, newY, thisZ);
+            transform.position = new Vector3(pos.x, newY, pos.z);
             yield return new WaitForFixedUpdate();
         }
     }

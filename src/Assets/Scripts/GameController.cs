@@ -228,11 +228,11 @@ public class GameController : MonoBehaviour
                 //SPAWN NEW ONE
                 try
                 {
-                    currentBottle = Instantiate(bottle, new Vector3(0, 2.5f, 0), Quaternion.identity) as GameObject;
+                    currentBottle = Instantiate(bottle, new Vector3(0, 2.5f, 0), Quaternion.identity);
                 }
                 catch
                 {
-                    currentBottle = Instantiate(Resources.Load<GameObject>("Bottles/Water Bottle"), new Vector3(0, 2.5f, 0), Quaternion.identity) as GameObject;
+                    currentBottle = Instantiate(Resources.Load<GameObject>("Bottles/Water Bottle"), new Vector3(0, 2.5f, 0), Quaternion.identity);
                 }
                 currentBottleStatic = currentBottle;
                 bc = currentBottle.GetComponent<BottleController>();

@@ -58,7 +58,7 @@ public class GiftController : MonoBehaviour
             timeGifted = DateTime.Now;
             Serializer.SaveData();
         } else {
-            PlayerPrefs.SetFloat("NextGift", (int)Serializer.data["NextGift"]);
+            PlayerPrefs.SetFloat("NextGift", Serializer.data["NextGift"]);
         }
     }
 
@@ -112,7 +112,7 @@ public class GiftController : MonoBehaviour
         if (!canGift)
         {
             int min = timeLeft.Minutes, sec = timeLeft.Seconds;
-            giftTimer.text = (min).ToString("00") + ":" + sec.ToString("00");
+            giftTimer.text = min.ToString("00") + ":" + sec.ToString("00");
 
             tf.localEulerAngles = Vector3.zero;
             runOnce = true;
@@ -126,7 +126,7 @@ public class GiftController : MonoBehaviour
             } else {
                 img.color = startColor;
             }
-            img.sprite = (giftSprite);
+            img.sprite = giftSprite;
             giftTimer.text = string.Empty;
 
             if (runOnce)

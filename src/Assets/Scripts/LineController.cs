@@ -40,8 +40,7 @@ public class LineController : MonoBehaviour
     {
         for (int i = 0; i < childCount; i++)
         {
-            Vector3 pos = gos[i].position;
-            positions[i] = pos;
+            positions[i] = gos[i].position;
         }
         lr.SetPositions(positions);
     }

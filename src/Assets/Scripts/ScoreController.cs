@@ -104,7 +104,7 @@ public class ScoreController : MonoBehaviour
             elapsedTime = Time.time - startTime;
             elapsedTotalTime = elapsedTime + previousTime;
 
-            scoreInt = ((int)(elapsedTime) + 1);
+            scoreInt = (int)elapsedTime + 1;
             scoreFloat = elapsedTime + 1;
             scoreText.text = scoreInt.ToString();
 

@@ -34,8 +34,7 @@ public class StarGiftController : MonoBehaviour
 
         if (transform.position.y >= starCounterPos.y)
         {
-            string score = PlayerPrefs.GetInt("Stars").ToString();
-            starCounter.text = score;
+            starCounter.text = PlayerPrefs.GetInt("Stars").ToString();
             PlayClipAt();
             Destroy(gameObject, 0f);
         }
