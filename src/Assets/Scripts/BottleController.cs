@@ -42,7 +42,7 @@ public class BottleController : MonoBehaviour {
 		if (GameController.canGrow) {
 			StartCoroutine (Grow ());
 		} else {
-			transform.localScale = new Vector3 (1.15f, 1.15f, 1.15f);
+			transform.localScale = new Vector3 (goalFloatBottle, goalFloatBottle, goalFloatBottle);
 			rb.isKinematic = false;
 		}
 		StartCoroutine (BottleTorque ());
@@ -327,7 +327,7 @@ public class BottleController : MonoBehaviour {
 	}
 
 	IEnumerator Grow(){
-		while (transform.localScale.x < goalFloatBottle - 0.056999996f) {
+		while (transform.localScale.x < goalFloatBottle - 0.057f) {
 			transform.localScale += incrementBottle * 0.019f;
 			yield return new WaitForFixedUpdate ();
 		}

@@ -6,8 +6,6 @@ public class GiftTimerScript : MonoBehaviour {
 
     float dist;
     float rightBorder;
-    Vector3 zero = new Vector3(0f, 0f, 0f);
-    Vector3 one = new Vector3(1f, 1f, 1f);
 
     bool once = true;
 
@@ -30,11 +28,11 @@ public class GiftTimerScript : MonoBehaviour {
         }
         if (GameController.gameState)
         {
-            gameObject.transform.localScale = zero;
+            gameObject.transform.localScale = Vector3.zero;
         }
         else
         {
-            gameObject.transform.localScale = one;
+            gameObject.transform.localScale = Vector3.one;
 
         }
 

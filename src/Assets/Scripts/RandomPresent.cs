@@ -220,7 +220,7 @@ public class RandomPresent : MonoBehaviour
 
         if (hasBoomed)
         {
-            transform.GetChild(1).rotation = Quaternion.Euler(0f, 0f, 0f);
+            transform.GetChild(1).rotation = Quaternion.identity;
 
             if (runOnce6)
             {
@@ -240,7 +240,7 @@ public class RandomPresent : MonoBehaviour
                 thisBottleSR.color = new Color(1f, 1f, 1f, Mathf.Lerp(sr.color.a, 1f, 3.5f * Time.deltaTime));
 
                 // when fully faded in
-                if (thisBottleSR.color == new Color(1f, 1f, 1f, 1f))
+                if (thisBottleSR.color == Color.white)
                 {
                     GameController.LessPresent();
 
