@@ -132,7 +132,7 @@ public class BottleController : MonoBehaviour {
 				}
 			}
 
-			if (angle == 357) {
+			if (angle >= 300f && angle <= 357.1f) {
 				angle = -3f;
 			}
 

@@ -150,7 +150,7 @@ public class CustomizeButton : MonoBehaviour {
 				}
 			}
 
-			if (angle == 350) {
+			if (angle >= 300f && angle <= 350.1f) {
 				angle = -10f;
 			}
 

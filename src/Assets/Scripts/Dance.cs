@@ -65,7 +65,7 @@ public class Dance : MonoBehaviour
                     a = 0;
                 }
             }
-            if (angle == 357)
+            if (angle >= 300 && angle <= 357.1f)
             {
                 angle = -3;
             }

@@ -74,7 +74,7 @@ public class Dance2 : MonoBehaviour
 					a = 0;
 				}
 			}
-			if (angle == 357)
+			if (angle >= 300 && angle <= 357.1f)
 			{
 				angle = -3;
 			}

@@ -155,7 +155,7 @@ public class GiftController : MonoBehaviour
                 }
             }
 
-            if (angle == 350f) {
+            if (angle >= 300f && angle <= 350.1f) {
                 angle = -10;
             }
             if (angle <= -10f)

@@ -334,7 +334,7 @@ public class RandomPresent : MonoBehaviour
                     danceLerp = 0;
                 }
             }
-            if (angle == 359f)
+            if (angle >= 300f && angle <= 359.1f)
             {
                 angle = -1f;
             }
