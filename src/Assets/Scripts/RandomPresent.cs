@@ -131,7 +131,7 @@ public class RandomPresent : MonoBehaviour
         }
 
         GameController.canAssign = true;
-        GameController.lockedBottleAmount--;
+        if (!allUnlocked) GameController.lockedBottleAmount--;
     }
 
     private void Update()
@@ -271,7 +271,7 @@ public class RandomPresent : MonoBehaviour
         GameObject go = Instantiate(thisBottle, Vector3.zero, Quaternion.identity);
         go.transform.SetParent(transform);
         go.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
-        thisBottleSR = thisBottle.GetComponent<SpriteRenderer>();
+        thisBottleSR = go.GetComponent<SpriteRenderer>();
         PlayerPrefs.SetString("ChosenBottle", identity);
         ScrollRectSnap.MakeBottleStart(identity);
         GameController.canAssign = true;

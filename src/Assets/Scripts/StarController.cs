@@ -13,6 +13,7 @@ public class StarController : MonoBehaviour
     Vector3 v3StartPos;
     float xFactor = 1.4f, t1, speed = 20;
     int starAmount;
+    bool runOnce = true;
 
     void Awake ()
     {
@@ -73,8 +74,9 @@ public class StarController : MonoBehaviour
     {
         MoveObject(Mathf.Lerp(0, speed, t1 += 0.08f * Time.deltaTime));
         
-        if (transform.position.y >= starCounterPos.y)
+        if (transform.position.y >= starCounterPos.y && runOnce)
         {
+            runOnce = false;
             StarButton.toAddStars++;
             AudioSource.PlayClipAtPoint(star, Vector3.zero);
 			Destroy(gameObject, 0f);           
