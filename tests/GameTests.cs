@@ -204,7 +204,8 @@ public class GameTests
     {
         string save = Game.NewSave();
         Game.Play(save, "touch 0 1", "wait 2.5", "lift", "wait 1");
-        Game.Play(save, "click Gift", "wait 0.1");
+        Assert.StartsWith("00:5", Game.Play(save, "show").Single().Read("text GiftTimer"));
+        Gift(save);
         string[] show = Game.Play(save, "show").Single();
         Assert.Equal("3", show.Read("text Score"));
         Assert.Equal("100", show.Read("text StarCounter"));
@@ -237,7 +238,8 @@ public class GameTests
         Assert.Contains("HoldHere Hand", first[0].Read("renderers"));
         Assert.DoesNotContain("HoldHere", first[1].Read("renderers"));
 
-        File.AppendAllText(Path.Combine(save, "PlayerPrefs.txt"), "i\tFirstUnlock\t1\n");
+        string prefs = Path.Combine(save, "PlayerPrefs.txt");
+        File.WriteAllLines(prefs, File.ReadAllLines(prefs).Where(line => !line.Contains("TimeGifted")).Append("i\tFirstUnlock\t1"));
         string[][] second = Game.Play(save, "wait 1", "show", "touch 0 1", "wait 1", "lift", "wait 1", "show");
         Assert.Contains("Highlight (4.33, 11.50)", second[0].Read("renderers"));
         Assert.Contains("HoldHere2 Hand", second[0].Read("renderers"));

@@ -56,6 +56,7 @@ public class GiftController : MonoBehaviour
             Serializer.data.Add("NextGift", 1);
             PlayerPrefs.SetFloat("NextGift", 1);
             timeGifted = DateTime.Now;
+            PlayerPrefs.SetString("TimeGifted", timeGifted.ToString());
             Serializer.SaveData();
         } else {
             PlayerPrefs.SetFloat("NextGift", Serializer.data["NextGift"]);
