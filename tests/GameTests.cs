@@ -19,11 +19,17 @@ public class GameTests
 
     static string[] Play(string save, params string[][] commands) { return Game.Play(save, commands.SelectMany(c => c).ToArray()).Single(); }
 
-    // A tap on the gift at a start where it was last given long ago.
-    static string[] Gift(string save)
+    // The next start finds the gift last given long ago.
+    static void GiftDue(string save)
     {
         string prefs = Path.Combine(save, "PlayerPrefs.txt");
         File.WriteAllLines(prefs, File.ReadAllLines(prefs).Where(line => !line.Contains("TimeGifted")));
+    }
+
+    // A tap on the gift at a start where it was last given long ago.
+    static string[] Gift(string save)
+    {
+        GiftDue(save);
         return Game.Play(save, "click Gift", "wait 0.1", "show").Single();
     }
 
@@ -238,8 +244,8 @@ public class GameTests
         Assert.Contains("HoldHere Hand", first[0].Read("renderers"));
         Assert.DoesNotContain("HoldHere", first[1].Read("renderers"));
 
-        string prefs = Path.Combine(save, "PlayerPrefs.txt");
-        File.WriteAllLines(prefs, File.ReadAllLines(prefs).Where(line => !line.Contains("TimeGifted")).Append("i\tFirstUnlock\t1"));
+        GiftDue(save);
+        File.AppendAllText(Path.Combine(save, "PlayerPrefs.txt"), "i\tFirstUnlock\t1\n");
         string[][] second = Game.Play(save, "wait 1", "show", "touch 0 1", "wait 1", "lift", "wait 1", "show");
         Assert.Contains("Highlight (4.33, 11.50)", second[0].Read("renderers"));
         Assert.Contains("HoldHere2 Hand", second[0].Read("renderers"));
